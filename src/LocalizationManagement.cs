@@ -119,7 +119,7 @@ public class LocalizationManagement : MonoBehaviour
                 break;
 
             case "pt_PT.json":
-                LocalizationLoaded = LocalizationLanguage.it_IT;
+                LocalizationLoaded = LocalizationLanguage.pt_PT;
                 break;
         }
     }

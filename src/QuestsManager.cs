@@ -80,6 +80,8 @@ public class QuestsManager : MonoBehaviour
 
             Debug.Log("QuestComplete");
         }
+
+        checkDistance();
     }
 
     private void checkDistance()

@@ -24,7 +24,7 @@ public class SwipeDetector : MonoBehaviour
 
     private void OnEnable()
     {
-        UIInput.OnDropdownValueChanged += GetInputType;
+        SettingsController.OnDropdownValueChanged += GetInputType;
         UIController.OnMenuLoaded += MenuState;
         UIController.OnGameLoaded += GameState;
         TutorialManager.OnMenuPressed += MenuState;
@@ -34,7 +34,7 @@ public class SwipeDetector : MonoBehaviour
 
     private void OnDisable()
     {
-        UIInput.OnDropdownValueChanged -= GetInputType;
+        SettingsController.OnDropdownValueChanged -= GetInputType;
         UIController.OnMenuLoaded -= MenuState;
         UIController.OnGameLoaded -= GameState;
         TutorialManager.OnMenuPressed -= MenuState;

@@ -1,0 +1,8 @@
+public enum TouchArea
+{
+    None,
+    Left,
+    Right,
+    Up,
+    Down
+}

@@ -62,17 +62,24 @@ public static class Program
         for (int i = 0; i < frames; i++) Host.Frame(FrameTime);
     }
 
+    /// <summary>
+    /// The avatar's angle around the pipe, 0 to 359 degrees.
+    /// </summary>
+    public static double AvatarAngle()
+    {
+        Quaternion q = Scenes.rotater.localRotation;
+        return (Math.Round(Math.Atan2(q.x, q.w) * 360 / Math.PI) + 360) % 360;
+    }
+
     static string State()
     {
         GameManager gm = GameManager.Instance;
         TutorialManager tutorial = TutorialManager.Instance;
         int step = (int)typeof(TutorialManager).GetField("stepIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tutorial);
-        Quaternion q = Scenes.rotater.localRotation;
-        double angle = (Math.Round(Math.Atan2(q.x, q.w) * 360 / Math.PI) + 360) % 360;
         Quest quest = QuestsManager.Instance.quest;
         LocalizationManagement localization = LocalizationManagement.instance;
         return string.Format("distance {0:0.0} | score {1} | avatar {2:0}° {3} | input {4} | tutorial {5} | quest {6} | banner {7} | language {8}",
-            gm == null ? 0 : gm.distancePassed, Scenes.scoreLabel.text, angle, Scenes.avatar == null ? "gone" : "alive",
+            gm == null ? 0 : gm.distancePassed, Scenes.scoreLabel.text, AvatarAngle(), Scenes.avatar == null ? "gone" : "alive",
             SwipeDetector.inputType, tutorial.firstLaunch ? "step " + step : "done", quest == null ? "none" : quest.Description,
             GoogleMobileADS.Instance.bannerView.shown ? "shown" : "hidden", localization.GetIsReady() ? localization.LocalizationLoaded.ToString() : "none");
     }

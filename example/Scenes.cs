@@ -12,8 +12,6 @@ public static class Scenes
     public static Text scoreLabel;
     public static Transform rotater;
     public static GameObject player, barrier, avatar;
-    public static ParticleSystem explosion;
-    public static Text tutorialDistance;
     public static GameObject[] tutorialSteps;
     static Purchaser purchaser;
 
@@ -30,11 +28,12 @@ public static class Scenes
         return Make(name, parent, active).AddComponent<T>();
     }
 
-    static void Button(string name, Transform parent, Action onClick)
+    static Button Button(string name, Transform parent, Action onClick = null)
     {
         Button button = Add<Button>(name, parent);
-        button.onClick.AddListener(onClick);
+        if (onClick != null) button.onClick.AddListener(onClick);
         Clickable(name, button.gameObject, button.onClick.Invoke);
+        return button;
     }
 
     // A player can click only what is on screen.
@@ -82,8 +81,7 @@ public static class Scenes
         GameObject gameUI = Make("TutorialGameUI", tutorial.transform, false);
         gameUI.AddComponent<GameMenu>();
         gameUI.AddComponent<UIController>().Set("tutorialTips", Make("Tips", gameUI.transform, false));
-        tutorialDistance = Add<Text>("Distance", gameUI.transform);
-        tutorialDistance.gameObject.AddComponent<TutorialDistanceInfo>();
+        Add<TutorialDistanceInfo>("Distance", gameUI.transform).gameObject.AddComponent<Text>();
         Button("tutorial-menu", gameUI.transform, () => TutorialManager.Instance.MenuPressed());
 
         GameObject Step<T>(string name) where T : MonoBehaviour, new()
@@ -141,8 +139,8 @@ public static class Scenes
         Color on = new Color(1, 1, 1), off = new Color(0.5f, 0.5f, 0.5f);
         Add<ButtonTextReplace>("Sound", ui.transform)
             .Set("activeColor", on).Set("inactiveColor", off).Set("activeColor2", on).Set("inactiveColor2", off)
-            .Set("button", Add<Button>("music", ui.transform)).Set("text", Add<Text>("MusicText", ui.transform))
-            .Set("button2", Add<Button>("effects", ui.transform)).Set("text2", Add<Text>("EffectsText", ui.transform));
+            .Set("button", Button("music", ui.transform)).Set("text", Add<Text>("MusicText", ui.transform))
+            .Set("button2", Button("effects", ui.transform)).Set("text2", Add<Text>("EffectsText", ui.transform));
 
         ButtonSprite sprite = Add<ButtonSprite>("vibration", ui.transform);
         sprite.Set("Active_btn", new Sprite { name = "on" }).Set("InActive_btn", new Sprite { name = "off" }).Set("image", sprite.gameObject.AddComponent<Image>());
@@ -164,8 +162,10 @@ public static class Scenes
         scoreLabel = Add<Text>("Score", ui.transform);
         Button("revive", ui.transform, () => GoogleMobileADS.Instance.ShowRewardVideo());
         Button("decline", ui.transform, gameMenu.DeclineRevive);
+        Color clear = new Color(1, 1, 1, 0);
         Add<QuestCompleteAnim>("QuestComplete", ui.transform)
-            .Set("questBackground", Add<Image>("QuestBackground", ui.transform)).Set("questText", Add<Image>("QuestText", ui.transform));
+            .Set("questBackground", Add<Image>("QuestBackground", ui.transform).Set("color", clear))
+            .Set("questText", Add<Image>("QuestText", ui.transform).Set("color", clear));
 
         GameObject manager = Make("GameManager", null);
         manager.AddComponent<GameManager>().Set("scoreColor", new Color(1, 0.8f, 0)).timeScaleController =
@@ -186,9 +186,8 @@ public static class Scenes
         player.AddComponent<Collider>();
         rotater = Make("Rotater", player.transform).transform;
         avatar = Make("Avatar", rotater);
-        explosion = Add<ParticleSystem>("Explosion", player.transform);
         player.AddComponent<Player>().Set("pipeSystem", pipeSystem).Set("velocity", 4f).Set("sphereVelocity", 20f).Set("rotationVelocity", 10f)
-            .Set("scoreLabel", scoreLabel).Set("explosionParticles", explosion).Set("playerAvatar", avatar)
+            .Set("scoreLabel", scoreLabel).Set("explosionParticles", Add<ParticleSystem>("Explosion", player.transform)).Set("playerAvatar", avatar)
             .Set("playerRotater", Make("Sphere", avatar.transform)).Set("jumpPower", 0.5f).Set("numJumps", 1).Set("duration", 0.4f);
     }
 }

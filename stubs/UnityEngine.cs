@@ -347,8 +347,7 @@ namespace UnityEngine
     {
         public float volume = 1;
         public AudioClip clip;
-        public bool isPlaying;
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public class CanvasGroup : Component

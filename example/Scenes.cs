@@ -119,7 +119,6 @@ public static class Scenes
         }
         Make("Quests", null).AddComponent<QuestsManager>().Set("distance", 20).Set("reward", 5).quests =
             new List<GameObject> { Quest(30, "Run 30 m"), Quest(60, "Run 60 m") };
-
     }
 
     public static void Menu()

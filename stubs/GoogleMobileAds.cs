@@ -78,7 +78,7 @@ namespace GoogleMobileAds.Api
     {
         static RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
-        internal static void reset() => instance = null;
+        internal static void Reset() => instance = null;
 
         public event EventHandler OnAdRewarded;
         public void LoadAd(AdRequest request, string adUnitId) => LoadAd(request);

@@ -91,7 +91,7 @@ namespace UnityEngine
             GameObject.all.Where(g => g.transform.parent == null).ToList().ForEach(g => g.Kill());
             tasks.Clear();
             Time.timeScale = 1;
-            GoogleMobileAds.Api.RewardBasedVideoAd.reset();
+            GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
             GoogleMobileAds.Api.MobileAds.noFill = false;
             AppStore.approved = false;
         }

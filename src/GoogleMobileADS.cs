@@ -213,7 +213,7 @@ public class GoogleMobileADS : MonoBehaviour
     void ShowInterstitial()
     {
         // The interstitial is tried on every fifth crash (5, 10, 15...). The counter resets even
-        // when no ad was ready, so a missed ad waits another five crashes.
+        // when no ad was ready, so a missed ad is requested again and waits another five crashes.
         deathCount++;
 
         if(deathCount >= 5)
@@ -221,6 +221,10 @@ public class GoogleMobileADS : MonoBehaviour
             if (interstitial.IsLoaded() && isAdsEnabled)
             {
                 interstitial.Show();
+            }
+            else
+            {
+                RequestInterstitial();
             }
             deathCount = 0;
         } 
@@ -234,7 +238,8 @@ public class GoogleMobileADS : MonoBehaviour
         }
         else
         {
-            // No new request is made here; the video reloads only after a close.
+            // A load that failed is requested again, so a later try can show the video.
+            RequestRewardBasedVideo();
             OnRewardVideoLoadFailure.Invoke();
         }
     }

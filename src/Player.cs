@@ -148,7 +148,7 @@ public class Player : MonoBehaviour
 
 		if (rotating)
 		{
-			Quaternion newRotation = Quaternion.Euler(new Vector3(rotater.localRotation.x + avatarRotation, 0.0f, 0.0f));
+			Quaternion newRotation = Quaternion.Euler(new Vector3(avatarRotation, 0.0f, 0.0f));
 
 			// If rotation magnitude is high enough - use lerp
 			if (Quaternion.Angle(rotater.localRotation, newRotation) > 0.01f)

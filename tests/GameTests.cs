@@ -187,13 +187,19 @@ public class GameTests
     }
 
     [Fact]
-    public void RewardVideoThatCouldNotLoadEndsTheRun()
+    public void RewardVideoThatCouldNotLoadEndsTheRunAndIsRequestedAgain()
     {
         MobileAds.noFill = true;
         Play();
         Program.Run("crash");
+        MobileAds.noFill = false;
         Program.Run("revive");
         Assert.True(Scenes.avatar == null);
+
+        Program.Run("game");
+        Program.Run("crash");
+        Program.Run("revive");
+        Assert.True(Scenes.avatar != null);
     }
 
     // J6
@@ -357,11 +363,11 @@ public class GameTests
     [Fact]
     public void InterstitialCounterStartsAgainWhenNoAdWasReady()
     {
-        Launch();
-        Host.LoadScene(Scenes.Game);
+        MobileAds.noFill = true;
+        Play();
+        MobileAds.noFill = false;
+        for (int i = 0; i < 5; i++) Program.Run("crash");
         InterstitialAd ad = GoogleMobileADS.Instance.interstitial;
-        for (int i = 0; i < 5; i++) Host.Trigger(Scenes.barrier, Scenes.player.GetComponent<Collider>());
-        Frames(1);
         Assert.True(ad.IsLoaded());
         for (int i = 0; i < 4; i++) Program.Run("crash");
         Assert.False(ad.shown);

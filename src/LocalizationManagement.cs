@@ -79,13 +79,13 @@ public class LocalizationManagement : MonoBehaviour
         while (!www.isDone) {};
         dataAsJson = www.text;
 
-        LocalizationData loadeData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
+        LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
 
-        for(int i = 0; i < loadeData.items.Length; i++)
+        for(int i = 0; i < loadedData.items.Length; i++)
         {
             // Add throws on a duplicate key, which aborts the load, leaving isReady false and
             // OnLoadLocale unraised.
-            localizedText.Add(loadeData.items[i].key, loadeData.items[i].value);
+            localizedText.Add(loadedData.items[i].key, loadedData.items[i].value);
         }
 
         UpdateLanguageLoaded(fileName);

@@ -122,15 +122,11 @@ public class SwipeDetector : MonoBehaviour
             // Integer division; a tap exactly on the midline sends nothing.
             if (Input.mousePosition.x < Screen.width / 2)
             {
-                TouchArea area = TouchArea.Left;
-
-                SendDirection(area);
+                SendDirection(TouchArea.Left);
             }
             else if (Input.mousePosition.x > Screen.width / 2)
             {
-                TouchArea area = TouchArea.Right;
-
-                SendDirection(area);
+                SendDirection(TouchArea.Right);
             }
         }
     }

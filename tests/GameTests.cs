@@ -65,7 +65,7 @@ public class GameTests
 
     static bool Near(Quaternion a, Quaternion b) => Quaternion.Angle(a, b) < 0.01f;
 
-    // J1, with the overshoot carried across a pipe's seam.
+    // The overshoot is carried across a pipe's seam.
     [Fact]
     public void RunThroughThePipe()
     {
@@ -86,7 +86,6 @@ public class GameTests
         Assert.Equal(new Color(1, 0.8f, 0), Scenes.scoreLabel.color);
     }
 
-    // J2
     [Fact]
     public void TapTurnsAndJumpsTheAvatar()
     {
@@ -115,7 +114,6 @@ public class GameTests
         Assert.Equal(new[] { TouchArea.Left, TouchArea.Right }, sent);
     }
 
-    // J3
     [Fact]
     public void SwipeTurnsTheAvatarAndTheThresholdIsReadOnLevelLoad()
     {
@@ -147,7 +145,6 @@ public class GameTests
         Assert.Equal(new[] { TouchArea.Up, TouchArea.Left, TouchArea.Down, TouchArea.Right }, sent);
     }
 
-    // J4
     [Fact]
     public void DropdownStartsOnTheStoredTypeAndStoresTheChoice()
     {
@@ -167,7 +164,6 @@ public class GameTests
         Assert.Equal("TAP", PlayerPrefs.GetString("StoredInputType", ""));
     }
 
-    // J5
     [Fact]
     public void DeclinedReviveEndsTheRun()
     {
@@ -202,7 +198,6 @@ public class GameTests
         Assert.True(Scenes.avatar != null);
     }
 
-    // J6
     [Fact]
     public void QuestIsAnnouncedRewardedAndTheNextIndexSaved()
     {
@@ -233,7 +228,6 @@ public class GameTests
         Assert.Null(QuestsManager.Instance.quest);
     }
 
-    // J7, with the count starting again on a level load.
     [Fact]
     public void DistanceRewardsAtEachStepAndAgainAfterALevelLoad()
     {
@@ -251,7 +245,6 @@ public class GameTests
         Assert.Equal(3, paid.Count);
     }
 
-    // J8, with an unknown key.
     [Fact]
     public void SystemLanguagePicksTheLocaleFile()
     {
@@ -270,7 +263,6 @@ public class GameTests
         Assert.Equal("es_ES.json", PlayerPrefs.GetString("Locale", ""));
     }
 
-    // J9
     [Fact]
     public void TutorialRunsAStepForEachCrashThenIsDone()
     {
@@ -322,7 +314,6 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
     }
 
-    // J10
     [Fact]
     public void TutorialShowsTheDistanceTruncated()
     {
@@ -331,7 +322,6 @@ public class GameTests
         Assert.Equal("2", Find<Text>("Distance").text);
     }
 
-    // J11
     [Fact]
     public void AdsShowAndAreRequestedAgain()
     {
@@ -388,7 +378,6 @@ public class GameTests
         Assert.False(GoogleMobileADS.Instance.bannerView.shown);
     }
 
-    // J12
     [Fact]
     public void NoAdsPurchaseTurnsAdsOffForGood()
     {
@@ -415,7 +404,7 @@ public class GameTests
         Assert.False(GoogleMobileADS.Instance.interstitial.IsLoaded());
     }
 
-    // J13, with a volume of 0.5 counting as off.
+    // A volume of 0.5 counts as off.
     [Fact]
     public void SoundTextsStartInTheVolumeColourAndSwitchOnClick()
     {
@@ -432,7 +421,6 @@ public class GameTests
         Assert.Equal(On, effects.color);
     }
 
-    // J14
     [Fact]
     public void ButtonSpriteTogglesAndKeepsInStep()
     {
